@@ -15,7 +15,7 @@ public static class Program
     {
         Application.platform = args.Contains("Android") ? RuntimePlatform.Android : RuntimePlatform.WindowsEditor;
         Engine.sceneBuilder = Build;
-        Build(0);
+        Engine.LoadScene(0);
         Console.WriteLine(Help);
         string line;
         while (!Application.isQuitting && (line = Console.ReadLine()) != null)

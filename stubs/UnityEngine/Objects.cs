@@ -206,6 +206,25 @@ namespace UnityEngine
                 behaviour.Send("Awake");
         }
 
+        // The behaviours of the active objects, each woken once.
+        static List<MonoBehaviour> WakeAll()
+        {
+            List<MonoBehaviour> behaviours = activeObjects.SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
+            behaviours.ForEach(Awake);
+            return behaviours;
+        }
+
+        /// <summary>
+        /// Destroys every object that DontDestroyOnLoad did not keep, builds the scene of that build
+        /// index with the host's builder, and wakes it, as the engine does when a scene loads.
+        /// </summary>
+        public static void LoadScene(int index)
+        {
+            objects.Where(g => !Kept(g)).ToList().ForEach(Remove);
+            sceneBuilder(index);
+            WakeAll();
+        }
+
         /// <summary>
         /// Plays one frame of 1/60 s.
         /// </summary>
@@ -213,8 +232,7 @@ namespace UnityEngine
         {
             Time.time += Time.deltaTime;
             var running = coroutines.ToList();
-            List<MonoBehaviour> behaviours = activeObjects.SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
-            behaviours.ForEach(Awake);
+            List<MonoBehaviour> behaviours = WakeAll();
             foreach (MonoBehaviour behaviour in behaviours.Where(b => started.Add(b)))
                 behaviour.Send("Start");
 
@@ -235,8 +253,7 @@ namespace UnityEngine
             {
                 int index = sceneToLoad;
                 sceneToLoad = -1;
-                objects.Where(g => !Kept(g)).ToList().ForEach(Remove);
-                sceneBuilder(index);
+                LoadScene(index);
             }
             Input.Clear();
         }
