@@ -178,6 +178,12 @@ public class GameTests
         Assert.Equal("Score: 1", Get<Text>("ScoreEnd").text);
         Assert.Equal("StopAttack", light.state);
         Assert.Equal("Heal", Get<Animator>("BlackShadow").state);
+        // Healed back to full, the level takes four more hits before the damage.
+        for (int i = 0; i < 3; i++)
+            Run("key space");
+        Assert.Equal(0, Logged("Damage"));
+        Run("key space");
+        Assert.Equal(1, Logged("Damage"));
 
         // The dead target stays the handler's last one: a click on nothing now attacks nobody.
         Run("click 400 550");
@@ -294,6 +300,10 @@ public class GameTests
         Run("send Spawner Deactivate");
         Assert.Null(GameObject.Find("Spawner"));
         Until(() => Enemies.Any());
+        EnemyBehaviour enemy = Enemies[0].GetComponent<EnemyBehaviour>();
+        int life = enemy.life;
+        Run("click " + Pixel(enemy.transform.position));
+        Assert.Equal(life - 1, enemy.life);
     }
 
     [Fact]
