@@ -42,8 +42,6 @@ public class PlayerMovement : MonoBehaviour
 
         healSound = GetComponent<AudioSource>();
 
-        // The enumerator is created only once; starting it again after it has finished does not
-        // repeat the return to position.
         returnCoroutine = Return();
     }
 
@@ -159,6 +157,8 @@ public class PlayerMovement : MonoBehaviour
         // Input stays off until Return() reaches the original position.
         detectInput = false;
         life = 5;
+        // A finished enumerator does not run again, so each return gets a new one.
+        returnCoroutine = Return();
         StartCoroutine(returnCoroutine);
     }
 

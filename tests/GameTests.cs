@@ -304,6 +304,15 @@ public class GameTests
         int life = enemy.life;
         Run("click " + Pixel(enemy.transform.position));
         Assert.Equal(life - 1, enemy.life);
+
+        // A second boss phase counts its own seven misses, and the player returns again.
+        Run("send MainCamera StartMonster");
+        for (int miss = 0; miss < 6; miss++)
+            Run("send LevelManager ManageMonsterMecanic");
+        Assert.Equal("Damage", Get<Animator>("BlackShadow").state);
+        Run("send LevelManager ManageMonsterMecanic");
+        Assert.Equal("BeginAgain", Get<Animator>("BlackShadow").state);
+        Until(() => !Get<LevelManager>("LevelManager").isBossAttacking);
     }
 
     [Fact]
