@@ -139,6 +139,7 @@ public class LevelManager : MonoBehaviour
     void RestartRespawn()
     {
         levelPoints = fullPoints;
+        monsterMissedBullets = 0;
         PlayerMovement.playerInstance.ReturnToOriginalPosition();
         SpawnBullets.Instance.NoMore();
         animDamage.Play("BeginAgain");
