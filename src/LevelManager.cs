@@ -50,6 +50,7 @@ public class LevelManager : MonoBehaviour
 
         // score is static, so it is reset here to stop it carrying over when the scene reloads.
         score = 0;
+        mSpeed = 0f;
 
         mSpawnTimer = Time.time + 1f;
     }

@@ -323,6 +323,7 @@ public class GameTests
         Run("send LevelManager RestartGame");
         Run("frames 1");
         Assert.Equal("Score: 0", Get<Text>("ScoreUI").text);
+        Assert.Equal(0.002f, LevelManager.levelSpeed, 5);
         Run("send LevelManager GoToMainMenu");
         Assert.NotNull(GameObject.Find("Menu"));
         Assert.Null(GameObject.Find("LevelManager"));
