@@ -116,7 +116,7 @@ public static class Program
         {
             GameObject enemy = Make("Virus" + life, 0f, 0f, prefabs);
             enemy.AddComponent<EnemyBehaviour>().life = life;
-            enemy.AddComponent<AudioSource>();
+            enemy.AddComponent<AudioSource>().clip = new AudioClip();
             enemy.AddComponent<CircleCollider2D>().radius = 0.4f;
             Make("VirusSprite", 0f, 0f, enemy).AddComponent<Animator>();
             return enemy;
@@ -149,7 +149,7 @@ public static class Program
         GameObject bullet = Make("Bullet", 0f, 0f, prefabs);
         bullet.AddComponent<BulletBehaviour>().speed = 6f;
         bullet.AddComponent<Rigidbody2D>();
-        bullet.AddComponent<AudioSource>();
+        bullet.AddComponent<AudioSource>().clip = new AudioClip();
         bullet.AddComponent<CircleCollider2D>().radius = 0.1f;
         // A private [SerializeField] field, set the way the engine's scene loading sets it.
         typeof(SpawnBullets).GetField("bullet", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(spawner.AddComponent<SpawnBullets>(), bullet);

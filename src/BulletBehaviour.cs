@@ -47,7 +47,7 @@ public class BulletBehaviour : MonoBehaviour
             else if (collision.name.Contains("Player"))
             {
                 PlayerMovement.playerInstance.Damage();
-                doDamageSound.Play();
+                AudioSource.PlayClipAtPoint(doDamageSound.clip, transform.position);
                 Destroy(gameObject);
             }
         }

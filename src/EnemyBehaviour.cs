@@ -46,7 +46,7 @@ public class EnemyBehaviour : MonoBehaviour
             {
                 LevelManager.Instance.DamageRecieved();
             }
-            doDamageSound.Play();
+            AudioSource.PlayClipAtPoint(doDamageSound.clip, transform.position);
             Destroy(gameObject);
             Debug.Log("Destroy");
         }

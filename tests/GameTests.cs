@@ -268,7 +268,7 @@ public class GameTests
             GameObject bullet = GameObject.Find("Bullet(Clone)");
             Assert.Equal(180f, bullet.transform.eulerAngles.z, 1);
             Until(() => !bullet);
-            Assert.Equal(1, bullet.GetComponent<AudioSource>().plays);
+            Assert.Equal(hit + 1, bullet.GetComponent<AudioSource>().clip.plays);
         }
         Assert.True(lose.enabled);
     }

@@ -85,11 +85,20 @@ namespace UnityEngine
         public override string ToString() { return "Animator " + (enabled ? "on " : "off ") + state; }
     }
 
+    public class AudioClip : Object
+    {
+        public int plays;
+    }
+
     public class AudioSource : Behaviour
     {
         public int plays;
+        public AudioClip clip;
 
         public void Play() { plays++; }
+
+        // Played apart from any source, so the clip keeps the count.
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { clip.plays++; }
 
         public override string ToString() { return "AudioSource played " + plays; }
     }
