@@ -24,6 +24,7 @@ public class InputHandler
 
     bool mIsComputer = true;
     bool mTouchStarted;
+    Vector2 mTouchStartPos;
 
     EnemyBehaviour mEnemy;
 
@@ -103,6 +104,8 @@ public class InputHandler
     void StartTouch()
     {
         mTouchStarted = Input.GetTouch(0).phase == TouchPhase.Began;
+        if (mTouchStarted)
+            mTouchStartPos = Input.GetTouch(0).position;
         mCurrentScreenPos = Input.GetTouch(0).position;
         if (PlayerMovement.playerInstance.transform.position.x < Camera.main.ScreenToWorldPoint(mCurrentScreenPos).x)
         {
@@ -116,8 +119,8 @@ public class InputHandler
 
     bool IsSwipe()
     {
-        Vector2 startPos = Input.GetTouch(0).position;
-        Vector2 distance = currentPosition - startPos;
+        Vector2 startPos = mTouchStartPos;
+        Vector2 distance = Input.GetTouch(0).position - startPos;
 
         // After normalising, a swipe means a mostly upward movement whose y part is greater than
         // 0.1.
