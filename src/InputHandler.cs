@@ -81,8 +81,7 @@ public class InputHandler
                 {
                     isInputInFrontOfPlayer = false;
                 }
-                // The result is ignored; an enemy found by an earlier click stays in mEnemy when
-                // the new ray hits nothing.
+                // The result is ignored; when the ray hits no enemy, currentTarget is null.
                 HasTarget();
                 mCurrentAction = Action.Attack;
            }
@@ -134,6 +133,7 @@ public class InputHandler
         // The ray starts at the input's world point and points along +z, which picks up the 2D
         // collider under the cursor.
         RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(currentPosition), Vector3.forward, 100.0f);
+        mEnemy = null;
         if(hit)
         {
             mEnemy = hit.transform.GetComponent<EnemyBehaviour>();

@@ -171,6 +171,9 @@ public class GameTests
         Assert.Equal("Heal", enemy.transform.GetChild(0).GetComponent<Animator>().state);
         Assert.Equal("Attack", light.state);
         Assert.Equal(Angle(light.transform.position, at), light.transform.eulerAngles.z, 1);
+        // A click on nothing attacks nobody, not even the last target.
+        Run("click 400 550");
+        Assert.Equal(life - 1, target.life);
         while (enemy)
             Run("click " + Pixel(enemy.transform.position));
         Run("frames 1");
@@ -184,11 +187,6 @@ public class GameTests
         Assert.Equal(0, Logged("Damage"));
         Run("key space");
         Assert.Equal(1, Logged("Damage"));
-
-        // The dead target stays the handler's last one: a click on nothing now attacks nobody.
-        Run("click 400 550");
-        Assert.Equal(life, Get<AudioSource>("Player").plays);
-        Assert.Equal(1, Logged("Heal"));
     }
 
     [Fact]
