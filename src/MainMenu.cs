@@ -15,28 +15,28 @@ public class MainMenu : MonoBehaviour
 
     private float t;
 
-    private Vector2 offset_1 = Vector2.zero;
-    private Vector2 offset_2 = Vector2.zero;
-    private float offset_3 = 0.01f;
+    private Vector2 whiteOffset = Vector2.zero;
+    private Vector2 blackOffset = Vector2.zero;
+    private float linesCutoff = 0.01f;
 
     // Update is called once per frame
     void Update()
     {
         // Each layer's offset grows without limit; the texture wraps, so the scrolling looks
         // continuous.
-        offset_1 += Vector2.right * scrollSpeedWhite * Time.deltaTime;
-        whiteSpots.material.SetTextureOffset("_MainTex", offset_1);
+        whiteOffset += Vector2.right * scrollSpeedWhite * Time.deltaTime;
+        whiteSpots.material.SetTextureOffset("_MainTex", whiteOffset);
 
-        offset_2 += Vector2.right * scrollSpeedBlack * Time.deltaTime;
-        blackSpots.material.SetTextureOffset("_MainTex", offset_2);
+        blackOffset += Vector2.right * scrollSpeedBlack * Time.deltaTime;
+        blackSpots.material.SetTextureOffset("_MainTex", blackOffset);
 
 
         t += Time.deltaTime;
         // Abs(Sin) moves the alpha cutoff between 0.05 and 0.5 and back again, once every π
         // seconds.
-        offset_3 = Mathf.Lerp(0.05f, 0.5f, Mathf.Abs(Mathf.Sin(t)));
+        linesCutoff = Mathf.Lerp(0.05f, 0.5f, Mathf.Abs(Mathf.Sin(t)));
         
-        lines.material.SetFloat("_Cutoff", offset_3);
+        lines.material.SetFloat("_Cutoff", linesCutoff);
     }
 
     public void Play()
