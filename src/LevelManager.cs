@@ -93,10 +93,9 @@ public class LevelManager : MonoBehaviour
         // prefabs must be assigned.
         int pointIx = Random.Range(0, 4);
         int enemyIx = Random.Range(0, 3);
-        GameObject gOEnemy = Instantiate(enemies[enemyIx], spawnPoints[pointIx].position, 
+        Instantiate(enemies[enemyIx], spawnPoints[pointIx].position, 
                                         spawnPoints[pointIx].rotation);     
         mSpawnTimer = Time.time + spawnTime;
-        return;
     }
 
     public void DamageHealed()
