@@ -118,14 +118,13 @@ public class InputHandler
 
     bool IsSwipe()
     {
-        Vector2 startPos = mTouchStartPos;
-        Vector2 distance = Input.GetTouch(0).position - startPos;
+        Vector2 distance = Input.GetTouch(0).position - mTouchStartPos;
 
         // After normalising, a swipe means a mostly upward movement whose y part is greater than
         // 0.1.
         distance.Normalize();
 
-        return distance.y >= distance.x && distance.y > 0.1f ? true : false;
+        return distance.y >= distance.x && distance.y > 0.1f;
     }
 
     bool HasTarget()
