@@ -97,8 +97,7 @@ public class PlayerMovement : MonoBehaviour
 
     private void SetDirection()
     {
-        Vector3 pos = transform.position;
-        dir = target - pos;
+        dir = target - transform.position;
         dir.z = 0f;
         dir.Normalize();
     }
