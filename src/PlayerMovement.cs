@@ -21,7 +21,7 @@ public class PlayerMovement : MonoBehaviour
     InputHandler.Action currentAction;
     float mTimer;
 
-    bool minvincible;
+    bool mInvincible;
 
     private int life = 5;
 
