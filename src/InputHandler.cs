@@ -40,8 +40,8 @@ public class InputHandler
     {
         if (!mIsComputer && Input.touchCount > 0)
         {
-            // Once a touch begins, this flag stays true for the rest of that touch, so the Ended
-            // check below is never reached.
+            // The flag is true only on the frame after a touch began, so a touch that ends on
+            // that frame is not acted on.
             if(!mTouchStarted)
             {
                 if(Input.GetTouch(0).phase == TouchPhase.Ended)
